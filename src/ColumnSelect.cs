@@ -62,7 +62,7 @@ namespace parsemania {
             {
                 String[] hiddenarray = new String[hidden.Count];
                 hidden.CopyTo(hiddenarray);
-                RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Chase\Parsemania");
+                RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Wrenfield\Parsemania");
                 // Only the grid named "ParseGrid" uses HiddenCols. Every other grid writes
                 // HiddenDetailsCols.
                 if (Grid.Name == "ParseGrid") {
