@@ -490,6 +490,11 @@ namespace parsemania
             }
             r.Dirty = true;
             r.WardTotal += row.Damage;
+            if (r.IsStartNull())
+            {
+                r.Start = when;
+            }
+            r.Stop = when;
         }
 
         private void ProcessHit(DateTime when, string data, Match m, int linenum, long pos, int linelen)
