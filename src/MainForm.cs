@@ -113,6 +113,7 @@ namespace parsemania
         {
             RegistryKey regkey = Registry.CurrentUser.CreateSubKey(@"Software\Wrenfield\Parsemania");
             regkey.SetValue("LastDir", System.IO.Path.GetDirectoryName(LogFile.Text));
+            regkey.SetValue("LastFile", LogFile.Text);
 
             // build a list of logfiles we've used before, making sure the current one is first
             List<string> files = new List<string>();
