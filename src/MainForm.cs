@@ -190,7 +190,9 @@ namespace parsemania
                 FightGrid.DataSource = m_parser.Results;
                 FightGrid.DataMember = "Fight";
                 // This selects and scrolls to the last fight. It assumes the Fight table has at
-                // least one row once done is true.
+                // least one row once done is true. Mono keeps the first row that binding selected
+                // unless the selection is cleared first.
+                FightGrid.ClearSelection();
                 FightGrid.Rows[FightGrid.RowCount - 1].Selected = true;
                 FightGrid.FirstDisplayedScrollingRowIndex = FightGrid.RowCount - 1;
                 FightGrid.Columns["Dirty"].Visible = false;
