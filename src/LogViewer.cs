@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -15,6 +16,9 @@ namespace parsemania
         public LogViewer()
         {
             InitializeComponent();
+            // Mono's RichTextBox ignores SelectionColor until its handle exists, so it is made
+            // here, before the caller fills LogText.
+            IntPtr handle = LogText.Handle;
         }
         protected override void Dispose(bool disposing)
         {
