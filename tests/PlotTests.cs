@@ -1,0 +1,103 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using NUnit.Framework;
+
+namespace parsemania.Tests {
+    [TestFixture]
+    public class PlotTests {
+        private MainForm m_form;
+
+        [SetUp]
+        public void SetUp() {
+            Drive.ClearSettings();
+            m_form = Drive.Open();
+            Drive.Parse(m_form, Drive.CopyLog("combat.log"));
+        }
+
+        [TearDown]
+        public void TearDown() {
+            foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+                f.Close();
+        }
+
+        private void ShowFirstFight() {
+            DataGridView fights = (DataGridView)Drive.Get(m_form, "FightGrid");
+            fights.CurrentCell = fights.Rows[0].Cells["Name"];
+            Application.DoEvents();
+        }
+
+        /// <summary>The plot window's Copy Data, read back from the clipboard.</summary>
+        private static string[] CopyData(Form plot) {
+            Drive.Click(plot, "copyDataToolStripMenuItem_Click");
+            return Clipboard.GetText().Replace("\r", "").TrimEnd('\n').Split('\n');
+        }
+
+        [Test]
+        public void PlotOverTimeOfARateDrawsTheSmoothedRatePerSecond() {
+            ShowFirstFight();
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DPSOut", "plotoverTimeToolStripMenuItem_Click");
+            string[] data = CopyData((Form)Drive.Get(m_form, "m_lineplotform"));
+            Assert.AreEqual("Tester - DPSOut", data[0]);
+            // one sample a second over the 30 seconds; the 15 second window is cut at the
+            // fight's start, so the first hit of 25 counts over 7.5 seconds, then over 8.5
+            Assert.AreEqual(32, data.Length);
+            Assert.AreEqual(25 / 7.5, double.Parse(data[1].Split('\t')[1]), 1e-9);
+            Assert.AreEqual(25 / 8.5, double.Parse(data[2].Split('\t')[1]), 1e-9);
+
+            // from the column's header, every actor goes into the same window
+            Drive.RightClick(m_form, -1, "DPSOut", "plotoverTimeToolStripMenuItem_Click");
+            string all = string.Join("\n", CopyData((Form)Drive.Get(m_form, "m_lineplotform")));
+            foreach (string actor in new string[] { "Tester", "a gnoll", "Bob", "YOU" })
+                StringAssert.Contains(actor + " - DPSOut\n", all);
+        }
+
+        [Test]
+        public void PlotOverTimeOfDamageDrawsEachHit() {
+            ShowFirstFight();
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotoverTimeToolStripMenuItem_Click");
+            string[] data = CopyData((Form)Drive.Get(m_form, "m_lineplotform"));
+            Assert.AreEqual(3, data.Length);
+            Assert.AreEqual("Tester - DmgOut", data[0]);
+            StringAssert.EndsWith("\t25", data[1]);
+            StringAssert.EndsWith("\t40", data[2]);
+        }
+
+        [Test]
+        public void PlotHistogramCountsHitsIntoBins() {
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotHistogramToolStripMenuItem_Click");
+            string[] bins = CopyData(Drive.FindOpen("PlotForm"));
+            // 100 bins up to the biggest hit of 60: each damage value gets its own bin here
+            Assert.AreEqual(60, bins.Length);
+            int total = 0;
+            foreach (string b in bins)
+                total += int.Parse(b.Split('\t')[1]);
+            Assert.AreEqual(10, total);
+            CollectionAssert.IsSubsetOf(new string[] { "5\t4", "6\t3", "7\t2", "60\t1" }, bins);
+        }
+
+        [Test]
+        public void SaveAsWritesThePlotAsAnImage() {
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotHistogramToolStripMenuItem_Click");
+            Form plot = Drive.FindOpen("PlotForm");
+            string file = Path.Combine(Path.GetDirectoryName(Drive.CopyLog("combat.log")), "plot.png");
+            SaveFileDialog dialog = (SaveFileDialog)Drive.Get(plot, "SaveAsDialog");
+            dialog.FileName = file;
+            dialog.FilterIndex = 4;
+            Drive.OnDialog("DialogForm", delegate(Form f) { f.AcceptButton.PerformClick(); });
+            Drive.Click(plot, "saveAsToolStripMenuItem_Click");
+
+            using (Bitmap b = new Bitmap(file)) {
+                Assert.AreEqual(System.Drawing.Imaging.ImageFormat.Png.Guid, b.RawFormat.Guid);
+                Assert.AreEqual(((Control)Drive.Get(plot, "Surf")).Size, b.Size);
+                // the bars are drawn in the plot's colour
+                bool red = false;
+                for (int x = 0; x < b.Width && !red; ++x)
+                    for (int y = 0; y < b.Height && !red; ++y)
+                        red = b.GetPixel(x, y).ToArgb() == Color.Red.ToArgb();
+                Assert.IsTrue(red);
+            }
+        }
+    }
+}
