@@ -510,6 +510,19 @@ namespace parsemania
             }
         }
 
+        private void ParseGrid_MouseUp(object sender, MouseEventArgs e)
+        {
+            // Mono's DataGridView raises no CellContextMenuStripNeeded on a right click, so there
+            // the click asks for the cell's or the header's menu itself.
+            DataGridView.HitTestInfo hit = ParseGrid.HitTest(e.X, e.Y);
+            if (e.Button != MouseButtons.Right || hit.ColumnIndex < 0 || Type.GetType("Mono.Runtime") == null)
+                return;
+            DataGridViewCellContextMenuStripNeededEventArgs args = new DataGridViewCellContextMenuStripNeededEventArgs(hit.ColumnIndex, hit.RowIndex);
+            ParseGrid_CellContextMenuStripNeeded(ParseGrid, args);
+            if (args.ContextMenuStrip != null)
+                args.ContextMenuStrip.Show(ParseGrid, e.Location);
+        }
+
         private void showDetailsToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
             ShowDetailsTab(ParseGrid.SelectedRows[0]);
