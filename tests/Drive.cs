@@ -91,12 +91,14 @@ namespace parsemania.Tests {
             t.Start();
         }
 
-        /// <summary>The grid cell as a right-click picks it, then the context menu item.</summary>
-        public static void RightClick(MainForm f, int row, string column, string menuhandler) {
+        /// <summary>A right click on a summary cell (row -1: the column's header), then a menu item.</summary>
+        public static void RightClick(MainForm f, int row, string column, string item) {
             DataGridView grid = f.ParseGrid;
-            Call(f, "ParseGrid_CellContextMenuStripNeeded", grid,
-                new DataGridViewCellContextMenuStripNeededEventArgs(grid.Columns[column].Index, row));
-            Click(f, menuhandler);
+            grid.FirstDisplayedScrollingColumnIndex = grid.Columns[column].Index;
+            Application.DoEvents();
+            System.Drawing.Rectangle r = grid.GetCellDisplayRectangle(grid.Columns[column].Index, row, false);
+            Call(f, "ParseGrid_MouseUp", grid, new MouseEventArgs(MouseButtons.Right, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
+            ((ToolStripMenuItem)Get(f, item)).PerformClick();
             Application.DoEvents();
         }
 

@@ -37,7 +37,7 @@ namespace parsemania.Tests {
         [Test]
         public void PlotOverTimeOfARateDrawsTheSmoothedRatePerSecond() {
             ShowFirstFight();
-            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DPSOut", "plotoverTimeToolStripMenuItem_Click");
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DPSOut", "plotoverTimeToolStripMenuItem");
             string[] data = CopyData((Form)Drive.Get(m_form, "m_lineplotform"));
             Assert.AreEqual("Tester - DPSOut", data[0]);
             // one sample a second over the 30 seconds; the 15 second window is cut at the
@@ -47,7 +47,7 @@ namespace parsemania.Tests {
             Assert.AreEqual(25 / 8.5, double.Parse(data[2].Split('\t')[1]), 1e-9);
 
             // from the column's header, every actor goes into the same window
-            Drive.RightClick(m_form, -1, "DPSOut", "plotoverTimeToolStripMenuItem_Click");
+            Drive.RightClick(m_form, -1, "DPSOut", "plotoverTimeToolStripMenuItem");
             string all = string.Join("\n", CopyData((Form)Drive.Get(m_form, "m_lineplotform")));
             foreach (string actor in new string[] { "Tester", "a gnoll", "Bob", "YOU" })
                 StringAssert.Contains(actor + " - DPSOut\n", all);
@@ -56,7 +56,7 @@ namespace parsemania.Tests {
         [Test]
         public void PlotOverTimeOfDamageDrawsEachHit() {
             ShowFirstFight();
-            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotoverTimeToolStripMenuItem_Click");
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotoverTimeToolStripMenuItem");
             string[] data = CopyData((Form)Drive.Get(m_form, "m_lineplotform"));
             Assert.AreEqual(3, data.Length);
             Assert.AreEqual("Tester - DmgOut", data[0]);
@@ -66,7 +66,7 @@ namespace parsemania.Tests {
 
         [Test]
         public void PlotHistogramCountsHitsIntoBins() {
-            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotHistogramToolStripMenuItem_Click");
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotHistogramToolStripMenuItem");
             string[] bins = CopyData(Drive.FindOpen("PlotForm"));
             // 100 bins up to the biggest hit of 60: each damage value gets its own bin here
             Assert.AreEqual(60, bins.Length);
@@ -79,7 +79,7 @@ namespace parsemania.Tests {
 
         [Test]
         public void SaveAsWritesThePlotAsAnImage() {
-            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotHistogramToolStripMenuItem_Click");
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotHistogramToolStripMenuItem");
             Form plot = Drive.FindOpen("PlotForm");
             string file = Path.Combine(Path.GetDirectoryName(Drive.CopyLog("combat.log")), "plot.png");
             SaveFileDialog dialog = (SaveFileDialog)Drive.Get(plot, "SaveAsDialog");

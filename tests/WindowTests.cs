@@ -149,7 +149,7 @@ namespace parsemania.Tests {
         [Test]
         public void ViewLogShowsTheSourceLinesWithBigHitsInDarkRed() {
             Drive.Parse(m_form, m_log);
-            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "viewLogToolStripMenuItem_Click");
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "viewLogToolStripMenuItem");
             RichTextBox text = ((LogViewer)Drive.FindOpen("LogViewer")).LogText;
             Assert.AreEqual(10, text.Lines.Length - 1);
             Assert.AreEqual(File.ReadAllLines(m_log)[10], text.Lines[0]);
