@@ -166,7 +166,7 @@ namespace parsemania {
             this.AcceptButton = this.OK;
             this.AutoScaleDimensions = new System.Drawing.SizeF(5F, 13F);
             this.CancelButton = this.Cancel;
-            this.ClientSize = new System.Drawing.Size(262, 225);
+            this.ClientSize = new System.Drawing.Size(262, 240);
             this.ControlBox = false;
             this.Controls.Add(this.label1);
             this.Controls.Add(this.InterFight);
