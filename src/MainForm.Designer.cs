@@ -163,7 +163,7 @@ namespace parsemania
             this.ParseGrid.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.ParseGrid_DataBindingComplete);
             this.ParseGrid.CellContextMenuStripNeeded += new System.Windows.Forms.DataGridViewCellContextMenuStripNeededEventHandler(this.ParseGrid_CellContextMenuStripNeeded);
             this.ParseGrid.DoubleClick += new System.EventHandler(this.ParseGrid_DoubleClick);
-            this.ParseGrid.MouseUp += new System.Windows.Forms.MouseEventHandler(this.ParseGrid_MouseUp);
+            this.ParseGrid.MouseDown += new System.Windows.Forms.MouseEventHandler(this.ParseGrid_MouseDown);
             // 
             // contextMenuStrip1
             // 

@@ -510,7 +510,7 @@ namespace parsemania
             }
         }
 
-        private void ParseGrid_MouseUp(object sender, MouseEventArgs e)
+        private void ParseGrid_MouseDown(object sender, MouseEventArgs e)
         {
             // Mono's DataGridView raises no CellContextMenuStripNeeded on a right click, so there
             // the click asks for the cell's or the header's menu itself.

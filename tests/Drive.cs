@@ -97,7 +97,7 @@ namespace parsemania.Tests {
             grid.FirstDisplayedScrollingColumnIndex = grid.Columns[column].Index;
             Application.DoEvents();
             System.Drawing.Rectangle r = grid.GetCellDisplayRectangle(grid.Columns[column].Index, row, false);
-            Call(f, "ParseGrid_MouseUp", grid, new MouseEventArgs(MouseButtons.Right, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
+            Call(f, "ParseGrid_MouseDown", grid, new MouseEventArgs(MouseButtons.Right, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
             ((ToolStripMenuItem)Get(f, item)).PerformClick();
             Application.DoEvents();
         }
