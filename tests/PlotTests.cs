@@ -78,7 +78,7 @@ namespace parsemania.Tests {
         }
 
         [Test]
-        public void SaveAsWritesThePlotAsAnImage() {
+        public void SaveAsAndCopyGiveThePlotAsAnImage() {
             Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotHistogramToolStripMenuItem");
             Form plot = Drive.FindOpen("PlotForm");
             string file = Path.Combine(Path.GetDirectoryName(Drive.CopyLog("combat.log")), "plot.png");
@@ -98,6 +98,10 @@ namespace parsemania.Tests {
                         red = b.GetPixel(x, y).ToArgb() == Color.Red.ToArgb();
                 Assert.IsTrue(red);
             }
+            Clipboard.SetText("none");
+            Assert.IsFalse(Clipboard.ContainsImage());
+            Drive.Click(plot, "copyToolStripMenuItem_Click");
+            Assert.IsTrue(Clipboard.ContainsImage());
         }
     }
 }

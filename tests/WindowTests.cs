@@ -35,11 +35,16 @@ namespace parsemania.Tests {
         }
 
         [Test]
-        public void ParseIsEnabledOnlyForAnExistingLog() {
+        public void ChoosingALogEnablesParseOnlyWhenItExists() {
             Button parse = (Button)Drive.Get(m_form, "DoParse");
-            ((ComboBox)Drive.Get(m_form, "LogFile")).Text = m_log + ".missing";
+            ComboBox box = (ComboBox)Drive.Get(m_form, "LogFile");
+            box.Text = m_log + ".missing";
             Assert.IsFalse(parse.Enabled);
-            ((ComboBox)Drive.Get(m_form, "LogFile")).Text = m_log;
+
+            ((OpenFileDialog)Drive.Get(m_form, "OpenLogFileDialog")).FileName = m_log;
+            Drive.OnDialog("DialogForm", delegate(Form f) { f.AcceptButton.PerformClick(); });
+            Drive.Click(m_form, "LogFileBrowse_Click");
+            Assert.AreEqual(m_log, box.Text);
             Assert.IsTrue(parse.Enabled);
         }
 
