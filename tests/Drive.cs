@@ -55,6 +55,19 @@ namespace parsemania.Tests {
             return f;
         }
 
+        /// <summary>A window with default settings that has parsed a fresh copy of combat.log.</summary>
+        public static MainForm OpenParsed() {
+            ClearSettings();
+            MainForm f = Open();
+            Parse(f, CopyLog("combat.log"));
+            return f;
+        }
+
+        public static void CloseAll() {
+            foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+                f.Close();
+        }
+
         /// <summary>Chooses the log and its day in the window, then presses Parse.</summary>
         public static void Parse(MainForm f, string log) {
             ((ComboBox)Get(f, "LogFile")).Text = log;

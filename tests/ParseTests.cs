@@ -12,14 +12,12 @@ namespace parsemania.Tests {
 
         [SetUp]
         public void SetUp() {
-            Drive.ClearSettings();
-            m_form = Drive.Open();
-            Drive.Parse(m_form, Drive.CopyLog("combat.log"));
+            m_form = Drive.OpenParsed();
         }
 
         [TearDown]
         public void TearDown() {
-            m_form.Close();
+            Drive.CloseAll();
         }
 
         [Test]

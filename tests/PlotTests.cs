@@ -11,15 +11,12 @@ namespace parsemania.Tests {
 
         [SetUp]
         public void SetUp() {
-            Drive.ClearSettings();
-            m_form = Drive.Open();
-            Drive.Parse(m_form, Drive.CopyLog("combat.log"));
+            m_form = Drive.OpenParsed();
         }
 
         [TearDown]
         public void TearDown() {
-            foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
-                f.Close();
+            Drive.CloseAll();
         }
 
         private void ShowFirstFight() {

@@ -21,8 +21,7 @@ namespace parsemania.Tests {
 
         [TearDown]
         public void TearDown() {
-            foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
-                f.Close();
+            Drive.CloseAll();
         }
 
         [Test]
