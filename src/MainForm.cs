@@ -513,7 +513,8 @@ namespace parsemania
         private void ParseGrid_MouseDown(object sender, MouseEventArgs e)
         {
             // Mono's DataGridView raises no CellContextMenuStripNeeded on a right click, so there
-            // the click asks for the cell's or the header's menu itself.
+            // the press asks for the cell's or the header's menu itself, before Mono's header
+            // click re-sorts the grid.
             DataGridView.HitTestInfo hit = ParseGrid.HitTest(e.X, e.Y);
             if (e.Button != MouseButtons.Right || hit.ColumnIndex < 0 || Type.GetType("Mono.Runtime") == null)
                 return;
