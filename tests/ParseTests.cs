@@ -92,6 +92,17 @@ namespace parsemania.Tests {
             StringAssert.DoesNotContain("Infinity", stats);
         }
 
+        [Test]
+        public void LogReaderSplitsLinesAcrossBlocksAndBreakKinds() {
+            string longline = new string('x', 20000);
+            byte[] data = System.Text.Encoding.ASCII.GetBytes("a\r\nb\n\rc\n\nd\r\r" + longline + "\ne");
+            System.IO.TextReader reader = (System.IO.TextReader)Activator.CreateInstance(typeof(Parser).Assembly.GetType("parsemania.LogReader"), new MemoryStream(data));
+            string[] expected = { "a", "b", "c", "", "d", "", longline, "e", null };
+            foreach (string line in expected)
+                Assert.AreEqual(line, reader.ReadLine());
+            Assert.AreEqual((long)data.Length, Drive.Get(reader, "Position"));
+        }
+
         /// <summary>A parser set up as MainForm.DoParse_Click sets it.</summary>
         private static Parser NewParser() {
             Parser p = new Parser();

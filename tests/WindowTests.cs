@@ -161,6 +161,14 @@ namespace parsemania.Tests {
             Assert.AreEqual(Color.DarkRed.ToArgb(), text.SelectionColor.ToArgb());
             text.Select(text.Text.IndexOf("7 points"), 1);
             Assert.AreNotEqual(Color.DarkRed.ToArgb(), text.SelectionColor.ToArgb());
+
+            // other columns show the actor's hits and misses both ways, in file order
+            DataGridView fights = (DataGridView)Drive.Get(m_form, "FightGrid");
+            fights.CurrentCell = fights.Rows[0].Cells["Name"];
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "a gnoll"), "Actor", "viewLogToolStripMenuItem");
+            string[] lines = ((LogViewer)Application.OpenForms[Application.OpenForms.Count - 1]).LogText.Lines;
+            string[] log = File.ReadAllLines(m_log);
+            CollectionAssert.AreEqual(new string[] { log[1], log[2], log[3], log[4], log[6], log[9], "" }, lines);
         }
 
         [Test]
