@@ -13,7 +13,7 @@ namespace parsemania.Tests {
     static class Drive {
         private const BindingFlags ALL = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-        /// <summary>Noon UTC on the day of the logs under tests/data.</summary>
+        /// <summary>The day of the logs under tests/data; T0, their first stamp, is noon UTC.</summary>
         public static readonly DateTime LogDay = new DateTime(2026, 3, 10);
         public const int T0 = 1773144000;
 
