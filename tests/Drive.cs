@@ -77,6 +77,13 @@ namespace parsemania.Tests {
             Application.DoEvents();
         }
 
+        /// <summary>Clicks the first fight in the fight list.</summary>
+        public static void ShowFirstFight(MainForm f) {
+            DataGridView fights = (DataGridView)Get(f, "FightGrid");
+            fights.CurrentCell = fights.Rows[0].Cells["Name"];
+            Application.DoEvents();
+        }
+
         public static ParseResults.ActorSummaryRow Actor(MainForm f, int fight, string actor) {
             return (ParseResults.ActorSummaryRow)f.Parser.Results.ActorSummary.Select(
                 string.Format("Fight = {0} and Actor = '{1}'", fight, actor))[0];

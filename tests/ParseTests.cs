@@ -61,9 +61,7 @@ namespace parsemania.Tests {
 
         [Test]
         public void SelectingAFightShowsItsActorsOnly() {
-            DataGridView fights = (DataGridView)Drive.Get(m_form, "FightGrid");
-            fights.CurrentCell = fights.Rows[0].Cells["Name"];
-            Application.DoEvents();
+            Drive.ShowFirstFight(m_form);
             Assert.AreEqual(m_form.Parser.Results.Fight[0].Id, m_form.FightId);
             Assert.AreEqual(4, m_form.ParseGrid.RowCount);
             foreach (DataGridViewRow row in m_form.ParseGrid.Rows)

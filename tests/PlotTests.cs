@@ -19,12 +19,6 @@ namespace parsemania.Tests {
             Drive.CloseAll();
         }
 
-        private void ShowFirstFight() {
-            DataGridView fights = (DataGridView)Drive.Get(m_form, "FightGrid");
-            fights.CurrentCell = fights.Rows[0].Cells["Name"];
-            Application.DoEvents();
-        }
-
         /// <summary>The plot window's Copy Data, read back from the clipboard.</summary>
         private static string[] CopyData(Form plot) {
             Drive.Click(plot, "copyDataToolStripMenuItem_Click");
@@ -33,7 +27,7 @@ namespace parsemania.Tests {
 
         [Test]
         public void PlotOverTimeOfARateDrawsTheSmoothedRatePerSecond() {
-            ShowFirstFight();
+            Drive.ShowFirstFight(m_form);
             Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DPSOut", "plotoverTimeToolStripMenuItem");
             string[] data = CopyData((Form)Drive.Get(m_form, "m_lineplotform"));
             Assert.AreEqual("Tester - DPSOut", data[0]);
@@ -52,7 +46,7 @@ namespace parsemania.Tests {
 
         [Test]
         public void PlotOverTimeOfDamageDrawsEachHit() {
-            ShowFirstFight();
+            Drive.ShowFirstFight(m_form);
             Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "plotoverTimeToolStripMenuItem");
             string[] data = CopyData((Form)Drive.Get(m_form, "m_lineplotform"));
             Assert.AreEqual(3, data.Length);

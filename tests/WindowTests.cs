@@ -163,8 +163,7 @@ namespace parsemania.Tests {
             Assert.AreNotEqual(Color.DarkRed.ToArgb(), text.SelectionColor.ToArgb());
 
             // other columns show the actor's hits and misses both ways, in file order
-            DataGridView fights = (DataGridView)Drive.Get(m_form, "FightGrid");
-            fights.CurrentCell = fights.Rows[0].Cells["Name"];
+            Drive.ShowFirstFight(m_form);
             Drive.RightClick(m_form, Drive.RowOf(m_form, "a gnoll"), "Actor", "viewLogToolStripMenuItem");
             string[] lines = ((LogViewer)Application.OpenForms[Application.OpenForms.Count - 1]).LogText.Lines;
             string[] log = File.ReadAllLines(m_log);
