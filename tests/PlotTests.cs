@@ -39,9 +39,25 @@ namespace parsemania.Tests {
 
             // from the column's header, every actor goes into the same window
             Drive.RightClick(m_form, -1, "DPSOut", "plotoverTimeToolStripMenuItem");
-            string all = string.Join("\n", CopyData((Form)Drive.Get(m_form, "m_lineplotform")));
+            Form plot = (Form)Drive.Get(m_form, "m_lineplotform");
+            string all = string.Join("\n", CopyData(plot));
             foreach (string actor in new string[] { "Tester", "a gnoll", "Bob", "YOU" })
                 StringAssert.Contains(actor + " - DPSOut\n", all);
+
+            // YOU's one ward starts and stops at once, so its only rate is 0/0; the axis and the
+            // others' lines (Tester green, a gnoll blue, right of the legend's boxes) stay
+            Control surf = (Control)Drive.Get(plot, "Surf");
+            Assert.IsFalse(double.IsNaN((double)Drive.Get(Drive.Get(surf, "YAxis2"), "WorldMax")));
+            using (Bitmap b = new Bitmap(surf.Width, surf.Height)) {
+                surf.DrawToBitmap(b, new Rectangle(Point.Empty, b.Size));
+                foreach (Color c in new Color[] { Color.Green, Color.Blue }) {
+                    bool drawn = false;
+                    for (int x = 30; x < b.Width && !drawn; ++x)
+                        for (int y = 0; y < b.Height && !drawn; ++y)
+                            drawn = b.GetPixel(x, y).ToArgb() == c.ToArgb();
+                    Assert.IsTrue(drawn, c.Name);
+                }
+            }
         }
 
         [Test]

@@ -64,6 +64,8 @@ namespace NPlot.Windows {
                 a.IsTime = time;
             }
             foreach (double v in values) {
+                if (double.IsNaN(v))
+                    continue;
                 a.WorldMin = Math.Min(a.WorldMin, v - pad);
                 a.WorldMax = Math.Max(a.WorldMax, v + pad);
             }
@@ -127,13 +129,15 @@ namespace NPlot.Windows {
                 Axis ya = m_onright[i] ? YAxis2 : YAxis1;
                 double xscale = area.Width / Math.Max(xa.WorldMax - xa.WorldMin, 1e-9);
                 double yscale = area.Height / Math.Max(ya.WorldMax - ya.WorldMin, 1e-9);
-                PointF[] points = new PointF[p.Xs.Count];
-                for (int j = 0; j < points.Length; ++j)
-                    points[j] = new PointF((float)(area.Left + (p.Xs[j] - xa.WorldMin) * xscale), (float)(area.Bottom - (p.Ys[j] - ya.WorldMin) * yscale));
+                // a NaN value (a rate over no time) is not drawn
+                List<PointF> points = new List<PointF>();
+                for (int j = 0; j < p.Xs.Count; ++j)
+                    if (!double.IsNaN(p.Xs[j]) && !double.IsNaN(p.Ys[j]))
+                        points.Add(new PointF((float)(area.Left + (p.Xs[j] - xa.WorldMin) * xscale), (float)(area.Bottom - (p.Ys[j] - ya.WorldMin) * yscale)));
                 if (p is HistogramPlot)
                     ((HistogramPlot)p).PixelWidth = (float)(((HistogramPlot)p).BaseWidth * xscale);
                 float ybase = (float)(area.Bottom - (Math.Max(0, ya.WorldMin) - ya.WorldMin) * yscale);
-                p.Draw(g, points, ybase);
+                p.Draw(g, points.ToArray(), ybase);
             }
             g.ResetClip();
 
