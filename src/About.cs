@@ -36,6 +36,9 @@ namespace parsemania {
         private void pictureBox1_Click(object sender, EventArgs e) {
             Process p = new Process();
             p.StartInfo = new ProcessStartInfo("http://parsemania.example");
+            // Mono's shell-execute of a URL never gets to xdg-open, so under Mono it gets the URL
+            if (Type.GetType("Mono.Runtime") != null)
+                p.StartInfo = new ProcessStartInfo("xdg-open", p.StartInfo.FileName);
             p.Start();
         }
 

@@ -94,12 +94,22 @@ namespace parsemania.Tests {
             Drive.OnDialog("About", delegate(Form f) {
                 text = ((Label)Drive.Get(f, "label1")).Text;
                 art = ((PictureBox)Drive.Get(f, "pictureBox1")).Image;
+                Drive.Click(f, "pictureBox1_Click");
                 ((Button)Drive.Get(f, "OK")).PerformClick();
             });
+            // the picture's link goes to the browser that BROWSER names: here a script that
+            // writes down its argument
+            string dir = Path.GetDirectoryName(Drive.CopyLog("combat.log"));
+            string opened = Path.Combine(dir, "opened");
+            File.WriteAllText(Path.Combine(dir, "browser.sh"), "echo \"$1\" > \"" + opened + "\"\n");
+            Environment.SetEnvironmentVariable("BROWSER", "sh " + Path.Combine(dir, "browser.sh"));
             Drive.Click(m_form, "aboutToolStripMenuItem_Click");
             Assembly entry = Assembly.GetEntryAssembly();
             StringAssert.StartsWith(string.Format("Version: {0} ({1:d})", entry.GetName().Version, File.GetLastWriteTime(entry.Location)), text);
             Assert.IsNotNull(art);
+            for (int i = 0; i < 100 && !(File.Exists(opened) && new FileInfo(opened).Length > 0); ++i)
+                System.Threading.Thread.Sleep(50);
+            Assert.AreEqual("http://parsemania.example\n", File.ReadAllText(opened));
         }
 
         [Test]
