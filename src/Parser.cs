@@ -132,6 +132,9 @@ namespace parsemania
             rx_pet = new Regex(parsemania.Properties.Resources.regex_pet);
 
             Results = new ParseResults();
+            // MainForm's filters write dates in the current culture, which the generated class
+            // would read as en-US; the DataSet hands its Locale on to its tables
+            Results.Locale = System.Globalization.CultureInfo.CurrentCulture;
             // MinValue makes the first combat line always open a fight, because the gap from it is
             // always larger than InterFightTime.
             m_lastcombat = DateTime.MinValue;

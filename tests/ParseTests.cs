@@ -140,26 +140,37 @@ namespace parsemania.Tests {
 
         [Test]
         public void FrenchPatternsParseAFrenchLog() {
-            CultureInfo ui = Thread.CurrentThread.CurrentUICulture;
-            Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr-FR");
-            Parser p;
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture, ui = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr-FR");
             try {
-                p = NewParser();
+                Parser p = NewParser();
+                // the game writes its French logs in Latin-1, which LogReader reads byte for byte
+                string log = Drive.CopyLog("combat.fr.log");
+                string[] lines = File.ReadAllLines(log, System.Text.Encoding.GetEncoding("iso-8859-1"));
+                for (int i = 0; i < lines.Length; ++i)
+                    Assert.IsTrue(p.ParseLine(lines[i], i, 0), lines[i]);
+                p.ComputeSummary();
+                ParseResults.ActorSummaryRow alain = (ParseResults.ActorSummaryRow)p.Results.ActorSummary.Select("Actor = 'Alain'")[0];
+                Assert.AreEqual(65, alain.DmgOut);
+                Assert.AreEqual(30, alain.HealsIn);
+                Assert.AreEqual(1, alain.MissesIn);
+                Assert.AreEqual("écrasement", p.Results.Hit[0].Type);
+                Assert.AreEqual("Boule de feu", p.Results.Hit[1].Type);
+                Assert.AreEqual(20, p.Results.Ward[0].Damage);
+
+                // the window's filters write the actor's Start and Stop in French dates
+                Drive.Parse(m_form, log);
+                Drive.RightClick(m_form, Drive.RowOf(m_form, "Alain"), "DmgOut", "viewLogToolStripMenuItem");
+                string[] shown = ((LogViewer)Drive.FindOpen("LogViewer")).LogText.Lines;
+                Assert.AreEqual(3, shown.Length);
+                StringAssert.EndsWith("Alain frappe un gnoll et inflige 25 points de d?g?ts d'?crasement.", shown[0]);
+                StringAssert.Contains("Boule de feu", shown[1]);
+                Drive.RightClick(m_form, Drive.RowOf(m_form, "Alain"), "DmgOut", "plotHistogramToolStripMenuItem");
+                Assert.IsNotNull(Drive.FindOpen("PlotForm"));
             } finally {
+                Thread.CurrentThread.CurrentCulture = culture;
                 Thread.CurrentThread.CurrentUICulture = ui;
             }
-            // the game writes its French logs in Latin-1, which LogReader reads byte for byte
-            string[] lines = File.ReadAllLines(Drive.CopyLog("combat.fr.log"), System.Text.Encoding.GetEncoding("iso-8859-1"));
-            for (int i = 0; i < lines.Length; ++i)
-                Assert.IsTrue(p.ParseLine(lines[i], i, 0), lines[i]);
-            p.ComputeSummary();
-            ParseResults.ActorSummaryRow alain = (ParseResults.ActorSummaryRow)p.Results.ActorSummary.Select("Actor = 'Alain'")[0];
-            Assert.AreEqual(65, alain.DmgOut);
-            Assert.AreEqual(30, alain.HealsIn);
-            Assert.AreEqual(1, alain.MissesIn);
-            Assert.AreEqual("écrasement", p.Results.Hit[0].Type);
-            Assert.AreEqual("Boule de feu", p.Results.Hit[1].Type);
-            Assert.AreEqual(20, p.Results.Ward[0].Damage);
         }
     }
 }
