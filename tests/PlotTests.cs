@@ -25,6 +25,15 @@ namespace parsemania.Tests {
             return Clipboard.GetText().Replace("\r", "").TrimEnd('\n').Split('\n');
         }
 
+        /// <summary>Whether any pixel from column left on has exactly that colour.</summary>
+        private static bool Drawn(Bitmap b, Color c, int left) {
+            for (int x = left; x < b.Width; ++x)
+                for (int y = 0; y < b.Height; ++y)
+                    if (b.GetPixel(x, y).ToArgb() == c.ToArgb())
+                        return true;
+            return false;
+        }
+
         [Test]
         public void PlotOverTimeOfARateDrawsTheSmoothedRatePerSecond() {
             Drive.ShowFirstFight(m_form);
@@ -50,13 +59,8 @@ namespace parsemania.Tests {
             Assert.IsFalse(double.IsNaN((double)Drive.Get(Drive.Get(surf, "YAxis2"), "WorldMax")));
             using (Bitmap b = new Bitmap(surf.Width, surf.Height)) {
                 surf.DrawToBitmap(b, new Rectangle(Point.Empty, b.Size));
-                foreach (Color c in new Color[] { Color.Green, Color.Blue }) {
-                    bool drawn = false;
-                    for (int x = 30; x < b.Width && !drawn; ++x)
-                        for (int y = 0; y < b.Height && !drawn; ++y)
-                            drawn = b.GetPixel(x, y).ToArgb() == c.ToArgb();
-                    Assert.IsTrue(drawn, c.Name);
-                }
+                Assert.IsTrue(Drawn(b, Color.Green, 30));
+                Assert.IsTrue(Drawn(b, Color.Blue, 30));
             }
         }
 
@@ -99,11 +103,7 @@ namespace parsemania.Tests {
                 Assert.AreEqual(System.Drawing.Imaging.ImageFormat.Png.Guid, b.RawFormat.Guid);
                 Assert.AreEqual(((Control)Drive.Get(plot, "Surf")).Size, b.Size);
                 // the bars are drawn in the plot's colour
-                bool red = false;
-                for (int x = 0; x < b.Width && !red; ++x)
-                    for (int y = 0; y < b.Height && !red; ++y)
-                        red = b.GetPixel(x, y).ToArgb() == Color.Red.ToArgb();
-                Assert.IsTrue(red);
+                Assert.IsTrue(Drawn(b, Color.Red, 0));
             }
             Clipboard.SetText("none");
             Assert.IsFalse(Clipboard.ContainsImage());
