@@ -468,9 +468,8 @@ namespace parsemania
             ParseResults.WardRow row = Results.Ward.NewWardRow();
             Results.Ward.AddWardRow(row);
 
-            // The literal "YOU" here is not passed through StripPetInfo, so it does not map to
-            // CharName.
-            row.Source = "YOU";
+            // "YOU" goes through StripPetInfo like every other actor, so it maps to CharName.
+            row.Source = StripPetInfo("YOU");
             row.Damage = Convert.ToInt32(m.Groups["Damage"].Value);
             row.When = when;
             row.FileLine = linenum;

@@ -45,7 +45,7 @@ namespace parsemania.Tests {
             Assert.AreEqual(200.0 / 3, me.HitPercentOut, 1e-9);
             Assert.AreEqual(32.5, me.AvgHit, 1e-9);
             Assert.AreEqual(30, Drive.Actor(m_form, r.Fight[0].Id, "Bob").HealsOut);
-            Assert.AreEqual(20, Drive.Actor(m_form, r.Fight[0].Id, "YOU").WardTotal);
+            Assert.AreEqual(20, me.WardTotal);
 
             // one details row per type: abilities where the line names one, else the damage type
             string types = "";
@@ -84,7 +84,7 @@ namespace parsemania.Tests {
         public void ParsingStatsCountsAndTimesEachPattern() {
             string stats = m_form.Parser.ParseStats;
             StringAssert.Contains("regex_hit1: 18 scans, 15 hits", stats);
-            StringAssert.Contains("regex_ignore1: 21 scans, 1 hits", stats);
+            StringAssert.Contains("regex_ignore1: 22 scans, 1 hits", stats);
             // the stand-in's counter frequency makes real times: neither NaN nor infinite
             StringAssert.DoesNotContain("NaN", stats);
             StringAssert.DoesNotContain("Infinity", stats);

@@ -50,10 +50,10 @@ namespace parsemania.Tests {
             Drive.RightClick(m_form, -1, "DPSOut", "plotoverTimeToolStripMenuItem");
             Form plot = (Form)Drive.Get(m_form, "m_lineplotform");
             string all = string.Join("\n", CopyData(plot));
-            foreach (string actor in new string[] { "Tester", "a gnoll", "Bob", "YOU" })
+            foreach (string actor in new string[] { "Tester", "a gnoll", "Bob", "Carl" })
                 StringAssert.Contains(actor + " - DPSOut\n", all);
 
-            // YOU's one ward starts and stops at once, so its only rate is 0/0; the axis and the
+            // Carl's one heal starts and stops at once, so its only rate is 0/0; the axis and the
             // others' lines (Tester green, a gnoll blue, right of the legend's boxes) stay
             Control surf = (Control)Drive.Get(plot, "Surf");
             Assert.IsFalse(double.IsNaN((double)Drive.Get(Drive.Get(surf, "YAxis2"), "WorldMax")));

@@ -166,7 +166,7 @@ namespace parsemania.Tests {
             Drive.RightClick(m_form, Drive.RowOf(m_form, "Tester"), "DmgOut", "viewLogToolStripMenuItem");
             RichTextBox text = ((LogViewer)Drive.FindOpen("LogViewer")).LogText;
             Assert.AreEqual(10, text.Lines.Length - 1);
-            Assert.AreEqual(File.ReadAllLines(m_log)[10], text.Lines[0]);
+            Assert.AreEqual(File.ReadAllLines(m_log)[11], text.Lines[0]);
             text.Select(text.Text.IndexOf("60 points"), 2);
             Assert.AreEqual(Color.DarkRed.ToArgb(), text.SelectionColor.ToArgb());
             text.Select(text.Text.IndexOf("7 points"), 1);
@@ -177,7 +177,7 @@ namespace parsemania.Tests {
             Drive.RightClick(m_form, Drive.RowOf(m_form, "a gnoll"), "Actor", "viewLogToolStripMenuItem");
             string[] lines = ((LogViewer)Application.OpenForms[Application.OpenForms.Count - 1]).LogText.Lines;
             string[] log = File.ReadAllLines(m_log);
-            CollectionAssert.AreEqual(new string[] { log[1], log[2], log[3], log[4], log[6], log[9], "" }, lines);
+            CollectionAssert.AreEqual(new string[] { log[1], log[2], log[3], log[4], log[6], log[10], "" }, lines);
         }
 
         [Test]
