@@ -16,6 +16,8 @@ namespace parsemania
         private DataView m_parsegridview;
         private System.IO.Stream m_str;
         private LogReader m_sr;
+        // Lines that earlier monitor ticks read, so later ticks' lines keep their numbers.
+        private int m_linebase;
         private int m_interfight;
         private int m_fightid = -1;
         private int m_dpssmooth;
@@ -145,6 +147,7 @@ namespace parsemania
             // for writing, which live monitoring of a growing log depends on.
             m_str = System.IO.File.Open(LogFile.Text, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
             m_sr = new LogReader(m_str);
+            m_linebase = 0;
 
             RunParser();
         }
@@ -155,7 +158,7 @@ namespace parsemania
             bool done = false;
             string line;
             int lines = 0;
-            long curpos = 0;
+            long curpos = m_sr.Position;
             long maxpos = m_str.Length;
             DateTime start = DateTime.Now;
             while ((line = m_sr.ReadLine()) != null)
@@ -175,10 +178,11 @@ namespace parsemania
                 // ParseLine goes first so that every line is parsed even after done is true. The
                 // flag only records whether any line in this run asked for the summary to be
                 // rebuilt.
-                done = m_parser.ParseLine(line, lines, curpos) || done;
+                done = m_parser.ParseLine(line, m_linebase + lines, curpos) || done;
                 ++lines;
                 curpos = m_sr.Position;
             }
+            m_linebase += lines;
 
             // The grids are rebuilt only when some line reported a change, so a monitor tick that
             // reads no new lines leaves the current view and selection alone.
@@ -224,10 +228,10 @@ namespace parsemania
 
             ParseGrid.Enabled = true;
 
-            // remove existing detail tabs (not the summary tab)
+            // remove existing detail tabs (not the summary tab) when the grids were rebuilt
             foreach (TabPage tp in TabSet.TabPages)
             {
-                if (tp.Name != "SummaryTab")
+                if (done && tp.Name != "SummaryTab")
                     TabSet.TabPages.Remove(tp);
             }
         }
@@ -413,6 +417,9 @@ namespace parsemania
 
         private void MonitorTimer_Tick(object sender, EventArgs e)
         {
+            // OnProgress's DoEvents could run this tick again inside RunParser, so the timer is
+            // stopped until RunParser restarts it at the end.
+            MonitorTimer.Enabled = false;
             RunParser();
         }
 
@@ -665,7 +672,9 @@ namespace parsemania
             // hardcode histogram to 100 bins
             DataTable src = GetColumnTable(cell);
             string filter = GetColumnFilter(cell);
-            int maxdmg = Convert.ToInt32(src.Compute("max(Damage)", filter));
+            // An actor with no rows here has no maximum, and gets an empty plot.
+            object max = src.Compute("max(Damage)", filter);
+            int maxdmg = max == DBNull.Value ? 0 : Convert.ToInt32(max);
             // The range 1..maxdmg is cut into 100 integer bins. Bin b covers maxdmg*(b-1)/100+1 to
             // maxdmg*b/100. Example: with maxdmg 250, bin 1 is 1..2 and bin 100 is 248..250. With
             // maxdmg 50, bin 1 would be 1..0, so it is skipped, and bin 2 is 1..1. Rows with
@@ -818,6 +827,7 @@ namespace parsemania
 
                 sb.AppendLine(Encoding.ASCII.GetString(buf));
             }
+            s.Close();
 
             v.LogText.AppendText(sb.ToString());
             v.LogText.SelectionStart = 0;

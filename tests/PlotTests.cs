@@ -86,6 +86,11 @@ namespace parsemania.Tests {
                 total += int.Parse(b.Split('\t')[1]);
             Assert.AreEqual(10, total);
             CollectionAssert.IsSubsetOf(new string[] { "5\t4", "6\t3", "7\t2", "60\t1" }, bins);
+
+            // Carl only healed, so his damage gets an empty plot
+            Drive.ShowFirstFight(m_form);
+            Drive.RightClick(m_form, Drive.RowOf(m_form, "Carl"), "DmgOut", "plotHistogramToolStripMenuItem");
+            Assert.AreEqual("Carl - DmgOut", Application.OpenForms[Application.OpenForms.Count - 1].Text);
         }
 
         [Test]

@@ -187,14 +187,24 @@ namespace parsemania.Tests {
             Timer timer = (Timer)Drive.Get(m_form, "MonitorTimer");
             Assert.IsTrue(timer.Enabled);
             timer.Stop();
+            // a tick with nothing new leaves the details shown
+            m_form.ParseGrid.Rows[Drive.RowOf(m_form, "Tester")].Selected = true;
+            Drive.Click(m_form, "ParseGrid_DoubleClick");
+            Drive.Click(m_form, "MonitorTimer_Tick");
+            Assert.AreEqual("Tester", m_form.TabSet.SelectedTab.Name);
 
+            long end = new FileInfo(m_log).Length;
             using (StreamWriter w = File.AppendText(m_log)) {
                 w.WriteLine("({0})[Tue Mar 10 12:02:10 2026] YOU hit a rat for 9 points of crushing damage.", Drive.T0 + 130);
             }
             Drive.Click(m_form, "MonitorTimer_Tick");
-            ParseResults.ActorSummaryRow me = Drive.Actor(m_form, m_form.Parser.Results.Fight[1].Id, "Tester");
+            ParseResults r = m_form.Parser.Results;
+            ParseResults.ActorSummaryRow me = Drive.Actor(m_form, r.Fight[1].Id, "Tester");
             Assert.AreEqual(121, me.DmgOut);
             Assert.AreEqual(11, me.HitsOut);
+            // the new line keeps its place in the file, which View Log reads and hits and misses are ordered by
+            Assert.AreEqual(end, r.Hit[r.Hit.Count - 1].FilePos);
+            Assert.AreEqual(22, r.Hit[r.Hit.Count - 1].FileLine);
 
             // unchecked, the next tick closes the log
             ((ToolStripMenuItem)Drive.Get(m_form, "realtimeMonitorToolStripMenuItem")).Checked = false;
