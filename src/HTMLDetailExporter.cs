@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Net;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
@@ -36,7 +37,7 @@ namespace parsemania {
       // tab's direct children.
       string title = m_form.TabSet.SelectedTab.Name;
       DataGridView grid = m_form.TabSet.SelectedTab.Controls.Find(title + " Grid", false)[0] as DataGridView;
-      writer.Write("<html><head><title>Parsemania: " + title + "</title>" +
+      writer.Write("<html><head><title>Parsemania: " + WebUtility.HtmlEncode(title) + "</title>" +
         "<style type=\"text/css\"> <!-- " +
         "body {color:#ffffff; background-color: #000080;} " +
         "table {border:1px; border-collapse:collapse; border-style: solid;} " +
@@ -56,9 +57,9 @@ namespace parsemania {
         bool first = true;
         foreach (DataGridViewCell cell in row.Cells) {
           if (cell.Visible) {
-            // Spaces become &nbsp; so a value never wraps; other characters are written as they
-            // are.
-            string formatted = Regex.Replace(cell.FormattedValue.ToString(), " ", "&nbsp;");
+            // Markup characters are escaped so the text shows as text, and spaces become &nbsp;
+            // so a value never wraps.
+            string formatted = Regex.Replace(WebUtility.HtmlEncode(cell.FormattedValue.ToString()), " ", "&nbsp;");
             // The first visible cell is written as a row header.
             if (first) {
               writer.Write("<th>{0}</th>", formatted);

@@ -17,7 +17,7 @@ namespace parsemania {
     }
 
     public string Extension {
-      get { return "XML files (*.xml)|.xml"; }
+      get { return "XML files (*.xml)|*.xml"; }
     }
 
     public Image Image {

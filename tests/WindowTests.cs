@@ -139,6 +139,9 @@ namespace parsemania.Tests {
         [Test]
         public void ExportsAreEnabledWhenTheyCanExportAndWriteTheResults() {
             Assert.AreEqual("", EnabledExports());
+            using (StreamWriter w = File.AppendText(m_log)) {
+                w.WriteLine("({0})[Tue Mar 10 12:02:10 2026] YOUR Strike <II> hit a rat for 4 points of crushing damage.", Drive.T0 + 130);
+            }
             Drive.Parse(m_form, m_log);
             Assert.AreEqual("All as HTML;Fight as HTML;XML", EnabledExports());
 
@@ -152,7 +155,10 @@ namespace parsemania.Tests {
             m_form.ParseGrid.Rows[Drive.RowOf(m_form, "Tester")].Selected = true;
             Drive.Click(m_form, "ParseGrid_DoubleClick");
             Assert.AreEqual("All as HTML;Details as HTML;Fight as HTML;XML", EnabledExports());
-            StringAssert.Contains("<title>Parsemania: Tester</title>", Export("Details as HTML"));
+            string details = Export("Details as HTML");
+            StringAssert.Contains("<title>Parsemania: Tester</title>", details);
+            // text from the log shows as text
+            StringAssert.Contains("<th>Strike&nbsp;&lt;II&gt;</th>", details);
 
             // every actor gets a table, linked from its summary row
             string all = Export("All as HTML");
