@@ -28,6 +28,7 @@ namespace parsemania {
             g.CompositingMode = CompositingMode.SourceOver;
             // The logo is blended over the background, inset 10 pixels on each side.
             g.DrawImage(Properties.Resources.logo, 10, 10, pictureBox1.Width - 20, pictureBox1.Height - 20);
+            g.Dispose();
             Assembly a = Assembly.GetEntryAssembly();
             String path = a.Location;
             label1.Text = String.Format("Version: {0} ({1:d})\nCopyright (c) 2005 Alex Sample\nRedistribution permitted and encouraged.\n\nThis product includes software developed as part of\nthe NPlot charting library project available from:\nhttp://www.nplot.com/", a.GetName().Version, File.GetLastWriteTime(path));

@@ -217,6 +217,7 @@ namespace parsemania {
                 }
 
                 b.Save(SaveAsDialog.FileName, f);
+                b.Dispose();
             }
         }
 
