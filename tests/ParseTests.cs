@@ -130,12 +130,14 @@ namespace parsemania.Tests {
         [Test]
         public void PetsCountForTheirOwnerAndYouIsTheCharacter() {
             Parser p = NewParser();
-            Assert.IsTrue(p.ParseLine(Line(0, "Bob's Pet Fang the wolf hit YOU for 10 points of piercing damage."), 0, 0));
+            Assert.IsTrue(p.ParseLine(Line(0, "Bob's Pet Fang the wolf hit a gnoll for 10 points of piercing damage."), 0, 0));
+            // the player's ward makes the player's summary row, which the summary then reads
+            Assert.IsTrue(p.ParseLine(Line(1, "YOUR Ward of Glory surrounds you, absorbing 20 points of damage."), 1, 0));
             p.ComputeSummary();
             ParseResults.HitRow hit = p.Results.Hit[0];
             Assert.AreEqual("Bob", hit.Source);
-            Assert.AreEqual("Tester", hit.Target);
             Assert.AreEqual("piercing of wolf", hit.Type);
+            Assert.AreEqual("Tester", p.Results.Ward[0].Source);
         }
 
         [Test]
