@@ -69,7 +69,6 @@ namespace parsemania {
 					// brackets are replaced so that cell text shows as text rather than markup.
 					String theval = cell.FormattedValue.ToString();
                     theval = Regex.Replace(theval, " ", "&nbsp;");
-                    theval = Regex.Replace(theval, " ", "&nbsp;");
 					theval = Regex.Replace(theval, "<", "&lt;");
 					theval = Regex.Replace(theval, ">", "&gt;");
                     if (header) {

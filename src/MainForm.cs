@@ -173,7 +173,7 @@ namespace parsemania
                     OnProgress(newprog);
                     prog = newprog;
                     TimeSpan duration = DateTime.Now - start;
-                    Status.Text = string.Format("Line {0}\nLPS {1:N2}", lines, (double)lines/duration.TotalSeconds);
+                    Status.Text = string.Format("Line {0}\nLPS {1:N2}", lines, lines/duration.TotalSeconds);
                 }
                 // ParseLine goes first so that every line is parsed even after done is true. The
                 // flag only records whether any line in this run asked for the summary to be
@@ -551,7 +551,6 @@ namespace parsemania
 
         private DataTable GetColumnTable(DataGridViewCell cell)
         {
-            DataGridViewRow row = ParseGrid.Rows[cell.RowIndex];
             string col = ParseGrid.Columns[cell.ColumnIndex].Name;
             switch(col)
             {
@@ -689,8 +688,7 @@ namespace parsemania
                 // Each bin is plotted at its integer midpoint. Damage is the primary key of dt, so
                 // two bins with the same midpoint would collide; the hi < lo skip removes the
                 // empty bins that would cause this.
-                object[] row2 = {(lo + hi)/2, cnt};
-                dt.Rows.Add(row2);
+                dt.Rows.Add((lo + hi)/2, cnt);
             }
 
             ShowBarPlot(string.Format("{0} - {1}", row.Cells["Actor"].Value, col), dt, "Damage", "Count");
@@ -735,15 +733,14 @@ namespace parsemania
                 // one side of the window.
                 string range = string.Format("{0} and when >= '{1}' and when < '{2}'", dv.RowFilter, tlo, thi);
                 object d = dv.Table.Compute("sum(Damage)", range);
-                double v = (double)0;
+                double v = 0;
                 // Compute returns DBNull when no rows match, which gives a rate of zero for that
                 // second.
                 if (d != System.DBNull.Value)
-                    v = (double)Convert.ToDouble(d);
+                    v = Convert.ToDouble(d);
                 TimeSpan dur = thi-tlo;
                 v = v / dur.TotalSeconds;
-                object[] row = { t, v };
-                dt.Rows.Add(row);
+                dt.Rows.Add(t, v);
             }
 
             ShowLinePlot(title, dt, "When", "DPS");
@@ -756,7 +753,7 @@ namespace parsemania
             if (m_lineplotform == null || m_lineplotform.IsDisposed)
             {
                 m_lineplotform = new PlotForm();
-                m_lineplotform.Text = string.Format("Fight stats over time");
+                m_lineplotform.Text = "Fight stats over time";
                 m_lineplotform.Show(this.Owner);
             }
 
@@ -768,7 +765,7 @@ namespace parsemania
             if (m_lineplotform == null || m_lineplotform.IsDisposed)
             {
                 m_lineplotform = new PlotForm();
-                m_lineplotform.Text = string.Format("Fight stats over time");
+                m_lineplotform.Text = "Fight stats over time";
                 m_lineplotform.Show(this.Owner);
             }
 
@@ -892,8 +889,6 @@ namespace parsemania
                 return;
 
             System.IO.Stream s = new System.IO.FileStream(ExportFileDialog.FileName, System.IO.FileMode.Create);
-            string tab = TabSet.SelectedTab.Name;
-            int tabid = TabSet.SelectedIndex;
             ex.Export(s);
             s.Close();
         }

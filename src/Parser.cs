@@ -28,9 +28,7 @@ namespace parsemania
         {
             get
             {
-                DateTime start = s_epoch;
-                start = start.AddSeconds(m_start);
-                return start;
+                return s_epoch.AddSeconds(m_start);
             }
             set
             {
@@ -45,9 +43,7 @@ namespace parsemania
         {
             get
             {
-                DateTime finish = s_epoch;
-                finish = finish.AddSeconds(m_finish);
-                return finish;
+                return s_epoch.AddSeconds(m_finish);
             }
             set
             {
@@ -182,9 +178,7 @@ namespace parsemania
                     return false;
                 }
 
-                DateTime when = s_epoch;
-                when = when.AddSeconds(seconds);
-                when = when.ToLocalTime();
+                DateTime when = s_epoch.AddSeconds(seconds).ToLocalTime();
 
                 string data = line.Substring(39);
 
