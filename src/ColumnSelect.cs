@@ -59,20 +59,18 @@ namespace parsemania {
                 bool isChecked = (Columns.GetItemCheckState(Columns.Items.IndexOf(o)) == CheckState.Checked);
                 if (!isChecked) hidden.Add(o.ToString());
             }
-            {
-                String[] hiddenarray = new String[hidden.Count];
-                hidden.CopyTo(hiddenarray);
-                RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Wrenfield\Parsemania");
-                // Only the grid named "ParseGrid" uses HiddenCols. Every other grid writes
-                // HiddenDetailsCols.
-                if (Grid.Name == "ParseGrid") {
-                    key.SetValue("HiddenCols", hiddenarray, RegistryValueKind.MultiString);
-                } else {
-                    key.SetValue("HiddenDetailsCols", hiddenarray, RegistryValueKind.MultiString);
-                }
-                key.Close();
-                ReloadDefaults = true;
+            String[] hiddenarray = new String[hidden.Count];
+            hidden.CopyTo(hiddenarray);
+            RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Wrenfield\Parsemania");
+            // Only the grid named "ParseGrid" uses HiddenCols. Every other grid writes
+            // HiddenDetailsCols.
+            if (Grid.Name == "ParseGrid") {
+                key.SetValue("HiddenCols", hiddenarray, RegistryValueKind.MultiString);
+            } else {
+                key.SetValue("HiddenDetailsCols", hiddenarray, RegistryValueKind.MultiString);
             }
+            key.Close();
+            ReloadDefaults = true;
         }
 
         protected override void Dispose(bool disposing) {

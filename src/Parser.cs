@@ -220,10 +220,10 @@ namespace parsemania
                 }
 
                 // store char name
-                MatchCollection m_who = rx_who.Matches(data);
-                if (m_who.Count > 0)
+                MatchCollection who = rx_who.Matches(data);
+                if (who.Count > 0)
                 {
-                    CharName = m_who[0].Groups["Player"].Value;
+                    CharName = who[0].Groups["Player"].Value;
                 }
             }
             catch (Exception)
@@ -332,10 +332,10 @@ namespace parsemania
         /// </summary>
         private string StripPetInfo(string actor)
         {
-            MatchCollection m_actor = rx_pet.Matches(actor);
-            if (m_actor.Count > 0)
+            MatchCollection matches = rx_pet.Matches(actor);
+            if (matches.Count > 0)
             {
-                actor = m_actor[0].Groups["Source"].Value;
+                actor = matches[0].Groups["Source"].Value;
             }
 
             if (actor.StartsWith("YOU")) // covers YOUR and YOU etc.
@@ -352,12 +352,12 @@ namespace parsemania
         // same as above, but populates petname and pettype
         private string GetPetInfo(string actor, ref string petname, ref string pettype)
         {
-            MatchCollection m_actor = rx_pet.Matches(actor);
-            if (m_actor.Count > 0)
+            MatchCollection matches = rx_pet.Matches(actor);
+            if (matches.Count > 0)
             {
-                petname = m_actor[0].Groups["PetName"].Value;
-                pettype = m_actor[0].Groups["PetType"].Value;
-                actor = m_actor[0].Groups["Source"].Value;
+                petname = matches[0].Groups["PetName"].Value;
+                pettype = matches[0].Groups["PetType"].Value;
+                actor = matches[0].Groups["Source"].Value;
             }
             else
             {
