@@ -229,7 +229,7 @@ namespace parsemania
             ParseGrid.Enabled = true;
 
             // remove existing detail tabs (not the summary tab) when the grids were rebuilt
-            foreach (TabPage tp in TabSet.TabPages)
+            foreach (TabPage tp in new System.Collections.ArrayList(TabSet.TabPages))
             {
                 if (done && tp.Name != "SummaryTab")
                     TabSet.TabPages.Remove(tp);
@@ -394,7 +394,7 @@ namespace parsemania
                 TabSet.SuspendLayout();
 
                 // remove old details tabs when we refilter
-                foreach (TabPage tp in TabSet.TabPages)
+                foreach (TabPage tp in new System.Collections.ArrayList(TabSet.TabPages))
                 {
                     if (tp.Name != "SummaryTab")
                         TabSet.TabPages.Remove(tp);

@@ -70,6 +70,18 @@ namespace parsemania.Tests {
 
         [Test]
         public void DoubleClickOpensTheActorsDetailsTab() {
+            // the first fight's four details tabs, Tester's last, go when a click selects the other fight
+            Drive.ShowFirstFight(m_form);
+            m_form.ParseGrid.Sort(m_form.ParseGrid.Columns["Actor"], System.ComponentModel.ListSortDirection.Ascending);
+            m_form.ShowAllDetailsTabs();
+            Assert.AreEqual(5, m_form.TabSet.TabPages.Count);
+            DataGridView fights = (DataGridView)Drive.Get(m_form, "FightGrid");
+            System.Drawing.Rectangle r = fights.GetCellDisplayRectangle(fights.Columns["Name"].Index, 1, false);
+            Drive.Call(fights, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, r.X + 5, r.Y + 5, 0));
+            Application.DoEvents();
+            Assert.AreEqual(1, m_form.TabSet.TabPages.Count);
+
+            m_form.ParseGrid.ClearSelection();
             m_form.ParseGrid.Rows[Drive.RowOf(m_form, "Tester")].Selected = true;
             Drive.Click(m_form, "ParseGrid_DoubleClick");
             Application.DoEvents();
